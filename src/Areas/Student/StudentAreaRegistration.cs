@@ -18,7 +18,7 @@ namespace xxx课程教学网站.Areas.Student
             context.MapRoute(
                 "Student_default",
                 "Student/{controller}/{action}/{id}",
-                new { action = "Check", controller = "Course", id = UrlParameter.Optional }
+                new { action = "Index", controller = "Notice", id = UrlParameter.Optional }
             );
         }
     }

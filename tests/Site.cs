@@ -1,0 +1,51 @@
+using System.Diagnostics;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// 一个用户的浏览器: 带 cookie 的 HttpClient, 对 test.sh 启动的站点发请求
+public class Site
+{
+    public static readonly string Url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+    public static readonly string Root = Environment.GetEnvironmentVariable("SITE_ROOT") ?? Path.GetFullPath("../../../../src");
+    readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = new Uri(Url) };
+
+    public static string NewId() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    public HttpResponseMessage Send(string path, HttpContent form = null)
+    {
+        var res = http.SendAsync(new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, path) { Content = form }).Result;
+        Assert.True((int)res.StatusCode < 400, path + ": " + (int)res.StatusCode + " " + Text(res));
+        return res;
+    }
+
+    public static string Text(HttpResponseMessage res) => res.Content.ReadAsStringAsync().Result;
+
+    // 打开一页, 跟随重定向, 返回最后一页的 HTML
+    public string Get(string path)
+    {
+        var res = Send(path);
+        return res.Headers.Location != null ? Get(res.Headers.Location.OriginalString) : WebUtility.HtmlDecode(Text(res));
+    }
+
+    // 打开表单所在的页, 取它的防伪标记, 把字段提交到 action (文件字段: 名字 -> (文件名, 内容))
+    public HttpResponseMessage Post(string page, string action, Dictionary<string, string> fields, Dictionary<string, (string, byte[])> files = null)
+    {
+        var token = Regex.Match(Get(page), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+        if (token.Success) fields["__RequestVerificationToken"] = token.Groups[1].Value;
+        if (files == null) return Send(action, new FormUrlEncodedContent(fields));
+        var form = new MultipartFormDataContent();
+        foreach (var f in fields) form.Add(new StringContent(f.Value), f.Key);
+        foreach (var f in files) form.Add(new ByteArrayContent(f.Value.Item2), f.Key, f.Value.Item1);
+        return Send(action, form);
+    }
+
+    // 直接执行 SQL (测试数据), 返回 sqlite3 的输出
+    public static string Sql(string sql)
+    {
+        var p = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(Root, "App_Data", "teaching.db"), sql }) { RedirectStandardOutput = true });
+        var output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output.Trim();
+    }
+}
