@@ -50,7 +50,7 @@ public class AdminTests
         var id = Site.NewId();
         var res = site.Post("/Admin/Course/Create", "/Admin/Course/Create", new() { ["c_id"] = id, ["c_name"] = "空" }, new() { ["c_outline"] = ("empty.txt", new byte[0]) });
         Assert.Contains("添加课程", Site.Text(res));
-        Assert.Equal("0", Site.Sql($"select count(*) from T_Course where c_id = '{id}'"));
+        Assert.Equal("0", Site.Sql("select count(*) from T_Course where c_id = $0", id));
     }
 
     [Fact]
@@ -64,7 +64,7 @@ public class AdminTests
 
         site.Post("/Admin/Teacher/Edit/" + id, "/Admin/Teacher/Edit/" + id, new() { ["work_id"] = id, ["t_name"] = "王老师", ["psw"] = "456" });
         Assert.Contains("王老师", site.Get("/Admin/Teacher/Details/" + id));
-        Assert.Equal("456", Site.Sql($"select psw from T_Teacher where work_id = '{id}'"));
+        Assert.Equal("456", Site.Sql("select psw from T_Teacher where work_id = $0", id));
 
         site.Post("/Admin/Teacher/Delete/" + id, "/Admin/Teacher/Delete/" + id, new());
         Assert.DoesNotContain(id, site.Get("/Admin/Teacher"));
@@ -76,7 +76,7 @@ public class AdminTests
         var site = LoggedIn();
         var term = Site.NewId();
         site.Post("/Admin/ArrangeCourse/Create", "/Admin/ArrangeCourse/Create", new() { ["term"] = term, ["class_name"] = "计科1班", ["work_id"] = "t01" });
-        var id = Site.Sql($"select id from T_ArrangeCourse where term = '{term}'");
+        var id = Site.Sql("select id from T_ArrangeCourse where term = $0", term);
         Assert.Contains(term, Site.Text(site.Post("/Admin/ArrangeCourse", "/Admin/ArrangeCourse", new() { ["term"] = term, ["class_name"] = "1班", ["work_id"] = "t0" })));
         Assert.DoesNotContain(term, Site.Text(site.Post("/Admin/ArrangeCourse", "/Admin/ArrangeCourse", new() { ["term"] = term, ["class_name"] = "2班", ["work_id"] = "t0" })));
 

@@ -1,4 +1,4 @@
-using System.Diagnostics;
+using Microsoft.Data.Sqlite;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -40,12 +40,14 @@ public class Site
         return Send(action, form);
     }
 
-    // 直接执行 SQL (测试数据), 返回 sqlite3 的输出
-    public static string Sql(string sql)
+    // 直接执行 SQL (测试数据), 值作为参数 $0, $1...; 返回第一行第一列
+    public static string Sql(string sql, params object[] values)
     {
-        var p = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(Root, "App_Data", "teaching.db"), sql }) { RedirectStandardOutput = true });
-        var output = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
-        return output.Trim();
+        using var db = new SqliteConnection("Data Source=" + Path.Combine(Root, "App_Data", "teaching.db"));
+        db.Open();
+        var cmd = db.CreateCommand();
+        cmd.CommandText = sql;
+        for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$" + i, values[i]);
+        return Convert.ToString(cmd.ExecuteScalar());
     }
 }
