@@ -7,7 +7,7 @@ PORT=${1:-8080}
 SITE=$PWD/src
 dotnet build src -nologo -v q
 [ -f src/App_Data/teaching.db ] || sqlite3 src/App_Data/teaching.db < src/App_Data/teaching.sql
-mkdir -p src/Uploads/c_outline src/Uploads/course_resource/video
+mkdir -p src/Uploads/c_outline src/Uploads/course_resource
 RUN=$(mktemp -d)
 cat > "$RUN/nginx.conf" <<CONF
 pid $RUN/nginx.pid;

@@ -3,6 +3,8 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // 一个用户的浏览器: 带 cookie 的 HttpClient, 对 test.sh 启动的站点发请求
 public class Site
 {

@@ -94,7 +94,7 @@ namespace xxx课程教学网站.Areas.Student.Controllers
             {
                 db.Entry(t_Answer).State = EntityState.Modified;
                 db.SaveChanges();
-                return RedirectToAction("Index");
+                return RedirectToAction("Index", new { Q_id = t_Answer.Q_id });
             }
             return View(t_Answer);
         }
@@ -122,7 +122,7 @@ namespace xxx课程教学网站.Areas.Student.Controllers
             T_Answer t_Answer = db.T_Answer.Find(id);
             db.T_Answer.Remove(t_Answer);
             db.SaveChanges();
-            return RedirectToAction("Index");
+            return RedirectToAction("Index", new { Q_id = t_Answer.Q_id });
         }
 
         protected override void Dispose(bool disposing)

@@ -153,7 +153,13 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         //我的回复
         public ActionResult Reply()
         { 
-            return View();
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
+            }
+            string my_stu_id = Session["login_stu_id"].ToString();
+            var all = db.T_Answer.Where(c => c.Uploader == my_stu_id);
+            return View(all.OrderByDescending(c => c.Up_Time).ToList());
         }
     }
 }
