@@ -80,4 +80,20 @@ public class TeacherTests
         var res = site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/ImportStu", new(), new() { ["file_addr"] = ("empty.xlsx", new byte[0]) });
         Assert.Contains("没有选择文件或文件为空", Site.Text(res));
     }
+
+    [Fact]
+    public void ImportStuReadsSheet1OfTheWorkbookWithItsHeaderRow()
+    {
+        Site.Sql("delete from T_Student where stu_id in ('2026001', '2026002')");
+        var site = LoggedIn(out _);
+        var workbook = File.ReadAllBytes(Path.Combine(Site.Root, "..", "tests", "data", "students.xlsx"));
+        site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/ImportStu", new(), new() { ["file_addr"] = ("students.xlsx", workbook) });
+
+        var list = site.Get("/Teacher/T_Student/Import");
+        Assert.Contains("赵一", list);
+        Assert.Contains("钱二", list);
+        Assert.Equal("0", Site.Sql("select count(*) from T_Student where stu_id = '学号'"));
+        foreach (var id in new[] { "2026001", "2026002" })
+            Assert.Equal("/Student/Check/Course", StudentTests.Login(new Site(), id, id).Headers.Location.OriginalString);
+    }
 }
