@@ -3,7 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 apt-get update -qq
-DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete mono-fastcgi-server4 nginx-light libmono-microsoft-web-infrastructure1.0-cil sqlite3 >/dev/null
+DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete mono-fastcgi-server4 nginx-light libmono-microsoft-web-infrastructure1.0-cil sqlite3 curl >/dev/null
 PORT=${PORT:-18080}
 setsid bash run.sh $PORT > site.log 2>&1 &
 trap "kill -- -$! 2>/dev/null; sleep 2" EXIT
