@@ -14,10 +14,11 @@ public class Site
 
     public static string NewId() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
-    public HttpResponseMessage Send(string path, HttpContent form = null)
+    // ok: 要求成功 (状态码小于 400)
+    public HttpResponseMessage Send(string path, HttpContent form = null, bool ok = true)
     {
         var res = http.SendAsync(new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, path) { Content = form }).Result;
-        Assert.True((int)res.StatusCode < 400, path + ": " + (int)res.StatusCode + " " + Text(res));
+        Assert.True(!ok || (int)res.StatusCode < 400, path + ": " + (int)res.StatusCode + " " + Text(res));
         return res;
     }
 
@@ -31,15 +32,15 @@ public class Site
     }
 
     // 打开表单所在的页, 取它的防伪标记, 把字段提交到 action (文件字段: 名字 -> (文件名, 内容))
-    public HttpResponseMessage Post(string page, string action, Dictionary<string, string> fields, Dictionary<string, (string, byte[])> files = null)
+    public HttpResponseMessage Post(string page, string action, Dictionary<string, string> fields, Dictionary<string, (string, byte[])> files = null, bool ok = true)
     {
         var token = Regex.Match(Get(page), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
         if (token.Success) fields["__RequestVerificationToken"] = token.Groups[1].Value;
-        if (files == null) return Send(action, new FormUrlEncodedContent(fields));
+        if (files == null) return Send(action, new FormUrlEncodedContent(fields), ok);
         var form = new MultipartFormDataContent();
         foreach (var f in fields) form.Add(new StringContent(f.Value), f.Key);
         foreach (var f in files) form.Add(new ByteArrayContent(f.Value.Item2), f.Key, f.Value.Item1);
-        return Send(action, form);
+        return Send(action, form, ok);
     }
 
     // 直接执行 SQL (测试数据), 值作为参数 $0, $1...; 返回第一行第一列

@@ -31,6 +31,9 @@ public class StudentTests
         Assert.Contains("学号或密码错误", Site.Text(wrong));
 
         Assert.Contains(stuId, site.Get("/Student/Check/EditStudent"));
+        // 别的页面上的表单 (没有防伪标记) 不能修改账号
+        Assert.True((int)site.Post("/Student/Notice", "/Student/Check/EditStudent", new() { ["stu_name"] = "x", ["psw"] = "x" }, ok: false).StatusCode >= 400);
+        Assert.Equal("pw", Site.Sql("select psw from T_Student where stu_id = $0", stuId));
         site.Post("/Student/Check/EditStudent", "/Student/Check/EditStudent", new() { ["stu_name"] = "周同学", ["psw"] = "new" });
         Assert.Equal("周同学", Site.Sql("select stu_name from T_Student where stu_id = $0", stuId));
         Assert.Equal("/Student/Check/Course", Login(new Site(), stuId, "new").Headers.Location.OriginalString);
@@ -63,6 +66,7 @@ public class StudentTests
         var found = Site.Text(site.Post("/Student/Check/Search?file_type=material", "/Student/Check/Search", new() { ["chapter"] = "第1章" + id }));
         Assert.Contains(id + "a.txt", found);
         Assert.DoesNotContain(id + "b.txt", found);
+        Assert.Contains(id + "b.txt", Site.Text(site.Post("/Student/Check/Search?file_type=material", "/Student/Check/Search", new() { ["chapter"] = "" })));
         Assert.Equal("第一章资料", Site.Text(site.Send("/Student/Check/DownFile?file_name=" + id + "a.txt")));
     }
 
@@ -125,5 +129,26 @@ public class StudentTests
 
         Assert.Equal(answers, site.Post("/Student/Answer/Delete/" + id, "/Student/Answer/Delete/" + id, new()).Headers.Location.OriginalString);
         Assert.DoesNotContain("先进后出", site.Get("/Student/Check/Reply"));
+    }
+
+    [Fact]
+    public void AnotherStudentCannotEditOrDeleteMyQuestionOrAnswer()
+    {
+        LoggedIn(out var stuId);
+        var other = LoggedIn(out _);
+        var headline = Site.NewId();
+        Site.Sql("insert into T_Question (Headline, Q_Content, Uploader) values ($0, '什么是栈?', $1)", headline, stuId);
+        var qid = Site.Sql("select id from T_Question where Headline = $0", headline);
+        Site.Sql("insert into T_Answer (Q_id, A_Content, Uploader) values ($0, '后进先出', $1)", qid, stuId);
+        var aid = Site.Sql("select id from T_Answer where Q_id = $0", qid);
+
+        Assert.Equal(404, (int)other.Post("/Student/Question/Edit/" + qid, "/Student/Question/Edit/" + qid, new() { ["id"] = qid, ["Headline"] = "改", ["Uploader"] = stuId }, ok: false).StatusCode);
+        Assert.Equal(404, (int)other.Post("/Student/Answer/Edit/" + aid, "/Student/Answer/Edit/" + aid, new() { ["id"] = aid, ["Q_id"] = qid, ["A_Content"] = "改", ["Uploader"] = stuId }, ok: false).StatusCode);
+        Assert.Equal(404, (int)other.Post("/Student/Answer/Delete/" + aid, "/Student/Answer/Delete/" + aid, new(), ok: false).StatusCode);
+        Assert.Equal(404, (int)other.Post("/Student/Question/Delete/" + qid, "/Student/Question/Delete/" + qid, new(), ok: false).StatusCode);
+        Assert.StartsWith("/Student/Home/StudentLogin", new Site().Post("/Student/Answer/Delete/" + aid, "/Student/Answer/Delete/" + aid, new()).Headers.Location.OriginalString);
+
+        Assert.Equal(headline + "|" + stuId, Site.Sql("select Headline || '|' || Uploader from T_Question where id = $0", qid));
+        Assert.Equal("后进先出|" + stuId, Site.Sql("select A_Content || '|' || Uploader from T_Answer where id = $0", aid));
     }
 }

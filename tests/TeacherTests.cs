@@ -34,6 +34,9 @@ public class TeacherTests
         Assert.Equal(workId, Site.Sql("select Uploader from T_Notice where Headline = $0", headline));
 
         var id = Site.Sql("select id from T_Notice where Headline = $0", headline);
+        var other = LoggedIn(out _);
+        Assert.Equal(404, (int)other.Post("/Teacher/Notice/Delete/" + id, "/Teacher/Notice/Delete/" + id, new(), ok: false).StatusCode);
+        Assert.Contains(headline, site.Get("/Teacher/Notice/MyNotice"));
         site.Post("/Teacher/Notice/Delete/" + id, "/Teacher/Notice/Delete/" + id, new());
         Assert.DoesNotContain(headline, site.Get("/Teacher/Notice/MyNotice"));
     }
@@ -43,12 +46,14 @@ public class TeacherTests
     {
         var site = LoggedIn(out var workId);
         var headline = Site.NewId();
-        site.Post("/Teacher/Question/Create", "/Teacher/Question/Create", new() { ["Headline"] = headline, ["Q_Content"] = "什么是栈?", ["Uploader"] = workId });
+        site.Post("/Teacher/Question/Create", "/Teacher/Question/Create", new() { ["Headline"] = headline, ["Q_Content"] = "什么是栈?", ["Uploader"] = "s01" });
         var id = Site.Sql("select id from T_Question where Headline = $0", headline);
         Assert.Contains(headline, site.Get("/Teacher/Question"));
+        Assert.Equal(workId, Site.Sql("select Uploader from T_Question where id = $0", id));
 
-        site.Post("/Teacher/Question/Edit/" + id, "/Teacher/Question/Edit/" + id, new() { ["id"] = id, ["Headline"] = headline, ["Q_Content"] = "什么是队列?", ["Uploader"] = workId });
+        site.Post("/Teacher/Question/Edit/" + id, "/Teacher/Question/Edit/" + id, new() { ["id"] = id, ["Headline"] = headline, ["Q_Content"] = "什么是队列?", ["Uploader"] = "s02" });
         Assert.Contains("什么是队列?", site.Get("/Teacher/Question/Details/" + id));
+        Assert.Equal(workId, Site.Sql("select Uploader from T_Question where id = $0", id));
 
         site.Post("/Teacher/Question/Delete/" + id, "/Teacher/Question/Delete/" + id, new());
         Assert.DoesNotContain(headline, site.Get("/Teacher/Question"));
@@ -64,6 +69,7 @@ public class TeacherTests
         Assert.Contains("王同学", site.Get("/Teacher/T_Student/Details/" + id));
         Assert.Contains(id, Site.Text(site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/Import", new() { ["stu_id"] = id, ["stu_name"] = "王" })));
         Assert.DoesNotContain(id, Site.Text(site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/Import", new() { ["stu_id"] = id, ["stu_name"] = "李" })));
+        Assert.Contains(id, Site.Text(site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/Import", new() { ["stu_id"] = id, ["stu_name"] = "" })));
 
         Assert.Equal("p2", Site.Sql("select psw from T_Student where stu_id = $0", id));
         site.Post("/Teacher/T_Student/Import", "/Teacher/T_Student/ResetPSW", new() { ["stu_id"] = id });
@@ -95,5 +101,23 @@ public class TeacherTests
         Assert.Equal("0", Site.Sql("select count(*) from T_Student where stu_id = '学号'"));
         foreach (var id in new[] { "2026001", "2026002" })
             Assert.Equal("/Student/Check/Course", StudentTests.Login(new Site(), id, id).Headers.Location.OriginalString);
+    }
+
+    [Fact]
+    public void PostsWithoutATeacherSessionChangeNothing()
+    {
+        Site.Sql("delete from T_Student where stu_id in ('2026001', '2026002')");
+        var site = StudentTests.LoggedIn(out _);
+        var headline = Site.NewId();
+        Site.Sql("insert into T_Question (Headline, Q_Content, Uploader) values ($0, '什么是栈?', 's01')", headline);
+        var id = Site.Sql("select id from T_Question where Headline = $0", headline);
+        var workbook = File.ReadAllBytes(Path.Combine(Site.Root, "..", "tests", "data", "students.xlsx"));
+        var login = "/Teacher/Home/TeacherLogin";
+        Assert.Equal(login, site.Post("/Student/Question/Create", "/Teacher/T_Student/ImportStu", new(), new() { ["file_addr"] = ("students.xlsx", workbook) }).Headers.Location.OriginalString);
+        Assert.Equal(login, site.Post("/Student/Question/Create", "/Teacher/Question/Create", new() { ["Headline"] = headline + "新", ["Uploader"] = "t01" }).Headers.Location.OriginalString);
+        Assert.Equal(login, site.Post("/Student/Question/Create", "/Teacher/Question/Edit/" + id, new() { ["id"] = id, ["Headline"] = headline + "改", ["Uploader"] = "t01" }).Headers.Location.OriginalString);
+
+        Assert.Equal("0", Site.Sql("select count(*) from T_Student where stu_id in ('2026001', '2026002')"));
+        Assert.Equal(headline + "|s01", Site.Sql("select group_concat(Headline || '|' || Uploader) from T_Question where Headline like $0", headline + "%"));
     }
 }

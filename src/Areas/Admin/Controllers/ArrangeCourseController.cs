@@ -28,7 +28,11 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
 
         public ActionResult Index(string term, string class_name, string work_id)
         {
-            var all = db.T_ArrangeCourse.Where(c => c.term.Contains(term) && c.class_name.Contains(class_name) && c.work_id.Contains(work_id));
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
+            var all = db.T_ArrangeCourse.Where(c => (string.IsNullOrEmpty(term) || c.term.Contains(term)) && (string.IsNullOrEmpty(class_name) || c.class_name.Contains(class_name)) && (string.IsNullOrEmpty(work_id) || c.work_id.Contains(work_id)));
             return View(all.ToList());
         }
 
@@ -68,6 +72,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "id,term,class_name,work_id")] T_ArrangeCourse t_ArrangeCourse)
         {
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
             if (ModelState.IsValid)
             {
                 db.T_ArrangeCourse.Add(t_ArrangeCourse);
@@ -104,6 +112,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit([Bind(Include = "id,term,class_name,work_id")] T_ArrangeCourse t_ArrangeCourse)
         {
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
             if (ModelState.IsValid)
             {
                 db.Entry(t_ArrangeCourse).State = EntityState.Modified;
@@ -137,7 +149,15 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(int id)
         {
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
             T_ArrangeCourse t_ArrangeCourse = db.T_ArrangeCourse.Find(id);
+            if (t_ArrangeCourse == null)
+            {
+                return HttpNotFound();
+            }
             db.T_ArrangeCourse.Remove(t_ArrangeCourse);
             db.SaveChanges();
             return RedirectToAction("Index");

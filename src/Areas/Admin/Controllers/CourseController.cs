@@ -61,6 +61,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "c_id,c_characteristic,c_team,c_book,c_name")] T_Course t_Course)
         {
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
 
             if (Request.Files.Count == 0)
             {
@@ -80,12 +84,12 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
 
                 //保存文件
                 string foldUrl = Server.MapPath("/") + "Uploads\\c_outline\\";
-                string picName = file.FileName;
+                string picName = Path.GetFileName(file.FileName);
                 string fileName = foldUrl + picName;
                 file.SaveAs(fileName);
                 if (ModelState.IsValid)
                 {
-                    t_Course.c_outlineaddr = file.FileName;
+                    t_Course.c_outlineaddr = picName;
                     db.T_Course.Add(t_Course);
                     db.SaveChanges();
 
@@ -121,6 +125,7 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         // 详细信息，请参阅 https://go.microsoft.com/fwlink/?LinkId=317598。
         //修改课程
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(string c_id, string c_characteristic, string c_team, string c_book, string c_name)
         {
             if (Session["Admin"] == null)
@@ -128,20 +133,17 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
                 return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
             }
             T_Course t_Course = db.T_Course.Find(c_id);
+            if (t_Course == null)
+            {
+                return HttpNotFound();
+            }
             //获取到数据库中旧的上传文件的路径
-            String oldFile = t_Course.c_outlineaddr.ToString();
+            String oldFile = t_Course.c_outlineaddr;
             //更新课程简介中的所有
-            t_Course.c_outlineaddr = Request.Files[0].FileName.ToString();
             t_Course.c_characteristic = c_characteristic;
             t_Course.c_team = c_team;
             t_Course.c_book = c_book;
             t_Course.c_name = c_name;
-
-            string path = Server.MapPath("~/Uploads/c_outline/") + oldFile;
-            if (System.IO.File.Exists(path))
-            {
-                System.IO.File.Delete(path);
-            }
 
             //上传文件，生成新文件
             if (Request.Files.Count == 0)
@@ -159,11 +161,17 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
             else
             {
                 file = Request.Files[0];
+                string path = Server.MapPath("~/Uploads/c_outline/") + Path.GetFileName(oldFile);
+                if (System.IO.File.Exists(path))
+                {
+                    System.IO.File.Delete(path);
+                }
                 //保存文件
                 string foldUrl = Server.MapPath("/") + "Uploads\\c_outline\\";
-                string picName = file.FileName;
+                string picName = Path.GetFileName(file.FileName);
                 string fileName = foldUrl + picName;
                 file.SaveAs(fileName);
+                t_Course.c_outlineaddr = picName;
                 if (ModelState.IsValid)
                 {
                     db.Entry(t_Course).State = EntityState.Modified;
@@ -205,6 +213,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
                 return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
             }
             T_Course t_Course = db.T_Course.Find(id);
+            if (t_Course == null)
+            {
+                return HttpNotFound();
+            }
             db.T_Course.Remove(t_Course);
             db.SaveChanges();
             return RedirectToAction("Index");

@@ -28,7 +28,11 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
 
         public ActionResult Index(string work_id, string t_name)
         {
-            var aa = db.T_Teacher.Where(c => c.work_id.Contains(work_id) && c.t_name.Contains(t_name));
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
+            var aa = db.T_Teacher.Where(c => (string.IsNullOrEmpty(work_id) || c.work_id.Contains(work_id)) && (string.IsNullOrEmpty(t_name) || c.t_name.Contains(t_name)));
             return View(aa.ToList());
         }
 
@@ -68,6 +72,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "work_id,t_name,psw")] T_Teacher t_Teacher)
         {
+            if (Session["Admin"] == null)
+            {
+                return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
+            }
             if (ModelState.IsValid)
             {
                 db.T_Teacher.Add(t_Teacher);
@@ -146,6 +154,10 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
                 return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
             }
             T_Teacher t_Teacher = db.T_Teacher.Find(id);
+            if (t_Teacher == null)
+            {
+                return HttpNotFound();
+            }
             db.T_Teacher.Remove(t_Teacher);
             db.SaveChanges();
             return RedirectToAction("Index");

@@ -57,8 +57,13 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         // 为了防止“过多发布”攻击，请启用要绑定到的特定属性，有关 
         // 更多详细信息，请参阅 https://go.microsoft.com/fwlink/?LinkId=317598。
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "id,Q_id,A_Content,Uploader,Up_Time")] T_Answer t_Answer)
         {
+            if (Session["login_stu_id"] == null || Session["Current_Q_id"] == null)
+            {
+                return RedirectToAction("Index", "Question");
+            }
                 t_Answer.Q_id = Convert.ToInt32(Session["Current_Q_id"].ToString());
                 t_Answer.Uploader = Session["login_stu_id"].ToString();
                 t_Answer.Up_Time = DateTime.Now;
@@ -90,6 +95,15 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit([Bind(Include = "id,Q_id,A_Content,Uploader,Up_Time")] T_Answer t_Answer)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { msg = "" });
+            }
+            t_Answer.Uploader = Session["login_stu_id"].ToString();
+            if (!db.T_Answer.Any(c => c.id == t_Answer.id && c.Uploader == t_Answer.Uploader))
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 db.Entry(t_Answer).State = EntityState.Modified;
@@ -119,7 +133,15 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(int id)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { msg = "" });
+            }
             T_Answer t_Answer = db.T_Answer.Find(id);
+            if (t_Answer == null || t_Answer.Uploader != Session["login_stu_id"].ToString())
+            {
+                return HttpNotFound();
+            }
             db.T_Answer.Remove(t_Answer);
             db.SaveChanges();
             return RedirectToAction("Index", new { Q_id = t_Answer.Q_id });

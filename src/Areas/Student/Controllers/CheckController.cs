@@ -40,8 +40,12 @@ namespace xxx课程教学网站.Areas.Student.Controllers
       
         public ActionResult Search(string chapter, string file_type)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
+            }
             string f_type = Session["file_type"].ToString();
-            var all = db.T_CourseResource.Where(c => c.chapter.Contains(chapter) && c.file_type.Contains(f_type));
+            var all = db.T_CourseResource.Where(c => (string.IsNullOrEmpty(chapter) || c.chapter.Contains(chapter)) && c.file_type.Contains(f_type));
             return View(all.ToList());
 
         }
@@ -66,7 +70,7 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         // 为了防止“过多发布”攻击，请启用要绑定到的特定属性，有关 
         // 详细信息，请参阅 https://go.microsoft.com/fwlink/?LinkId=317598。
         [HttpPost]
-       
+        [ValidateAntiForgeryToken]
         public ActionResult EditStudent([Bind(Include = "stu_id, stu_name, psw")] T_Student student)
         {
             if (Session["login_stu_id"] == null)

@@ -136,6 +136,15 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit([Bind(Include = "id,Headline,Q_Content,Uploader,Up_Time")] T_Question t_Question)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
+            }
+            t_Question.Uploader = Session["login_stu_id"].ToString();
+            if (!db.T_Question.Any(c => c.id == t_Question.id && c.Uploader == t_Question.Uploader))
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 db.Entry(t_Question).State = EntityState.Modified;
@@ -166,7 +175,15 @@ namespace xxx课程教学网站.Areas.Student.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(int id)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
+            }
             T_Question t_Question = db.T_Question.Find(id);
+            if (t_Question == null || t_Question.Uploader != Session["login_stu_id"].ToString())
+            {
+                return HttpNotFound();
+            }
             db.T_Question.Remove(t_Question);
             db.SaveChanges();
             return RedirectToAction("MyQuestion");

@@ -49,6 +49,7 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
         // 为了防止“过多发布”攻击，请启用要绑定到的特定属性，有关 
         // 更多详细信息，请参阅 https://go.microsoft.com/fwlink/?LinkId=317598。
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "id,Headline,N_Content,Uploader,Up_Time")] T_Notice notice)
         {
             if (Session["login_teacher_workid"] == null)
@@ -97,6 +98,10 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
                 return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
             }
             T_Notice t_Notice = db.T_Notice.Find(id);
+            if (t_Notice == null || t_Notice.Uploader != Session["login_teacher_workid"].ToString())
+            {
+                return HttpNotFound();
+            }
             db.T_Notice.Remove(t_Notice);
             db.SaveChanges();
             return RedirectToAction("MyNotice");

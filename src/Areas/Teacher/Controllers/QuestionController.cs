@@ -56,8 +56,13 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Create([Bind(Include = "id,Headline,Q_Content,Uploader,Up_Time")] T_Question t_Question)
         {
+            if (Session["login_teacher_workid"] == null)
+            {
+                return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
+            }
             if (ModelState.IsValid)
             {
+                t_Question.Uploader = Session["login_teacher_workid"].ToString();
                 db.T_Question.Add(t_Question);
                 db.SaveChanges();
                 return RedirectToAction("Index");
@@ -88,8 +93,13 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit([Bind(Include = "id,Headline,Q_Content,Uploader,Up_Time")] T_Question t_Question)
         {
+            if (Session["login_teacher_workid"] == null)
+            {
+                return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
+            }
             if (ModelState.IsValid)
             {
+                t_Question.Uploader = db.T_Question.Where(c => c.id == t_Question.id).Select(c => c.Uploader).FirstOrDefault();
                 db.Entry(t_Question).State = EntityState.Modified;
                 db.SaveChanges();
                 return RedirectToAction("Index");
@@ -122,6 +132,10 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
                 return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
             }
             T_Question t_Question = db.T_Question.Find(id);
+            if (t_Question == null)
+            {
+                return HttpNotFound();
+            }
             db.T_Question.Remove(t_Question);
             db.SaveChanges();
             return RedirectToAction("Index");

@@ -139,6 +139,10 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
                 return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
             }
             T_Student t_Student = db.T_Student.Find(id);
+            if (t_Student == null)
+            {
+                return HttpNotFound();
+            }
             db.T_Student.Remove(t_Student);
             db.SaveChanges();
             return RedirectToAction("Import");
@@ -162,13 +166,18 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
             {
                 return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
             }
-            var result = db.T_Student.Where(c=>c.stu_id.Contains(stu_id) && c.stu_name.Contains(stu_name));
+            var result = db.T_Student.Where(c=>(string.IsNullOrEmpty(stu_id) || c.stu_id.Contains(stu_id)) && (string.IsNullOrEmpty(stu_name) || c.stu_name.Contains(stu_name)));
             return View(result.ToList());
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult ImportStu()
         {
+            if (Session["login_teacher_workid"] == null)
+            {
+                return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
+            }
             //判断文件数量是否为0
             if (Request.Files.Count == 0)
             {
@@ -208,6 +217,7 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
             ada = new System.Data.OleDb.OleDbDataAdapter(strCom, strCon);
             ds = new System.Data.DataSet();
             ada.Fill(ds, "table1");
+            objConn.Dispose();
 
             List<string> s = new List<string>();
 
@@ -233,7 +243,6 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
             db.SaveChanges();
 
         
-            objConn.Dispose();
             Response.Write("<script>alert('学生信息导入成功')</script>");
             return RedirectToAction("Import", new { file_type = Session["file_type"] });
         }
