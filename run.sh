@@ -18,6 +18,7 @@ http {
   client_body_temp_path $RUN;
   fastcgi_temp_path $RUN;
   client_max_body_size 100m;
+  charset utf-8;
   server {
     listen 127.0.0.1:$PORT;
     root $SITE;

@@ -101,8 +101,16 @@ namespace xxx课程教学网站.Areas.Student.Controllers
             return View(aa);
         }
         //student下载课程资料
-        public FileResult DownFile(String file_name)
+        public ActionResult DownFile(String file_name)
         {
+            if (Session["login_stu_id"] == null)
+            {
+                return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
+            }
+            if (Session["file_type"] == null)
+            {
+                return HttpNotFound();
+            }
             //从哪里来，到哪里去    文件的完整路径和名字
 
             String dir = Server.MapPath("~/Uploads/course_resource/" + Path.GetFileName(Session["file_type"].ToString()) + "/" + Path.GetFileName(file_name));

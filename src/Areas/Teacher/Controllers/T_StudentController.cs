@@ -244,7 +244,7 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
 
         
             Response.Write("<script>alert('学生信息导入成功')</script>");
-            return RedirectToAction("Import", new { file_type = Session["file_type"] });
+            return Content("<script>location.href='" + Url.Action("Import", new { file_type = Session["file_type"] }) + "'</script>");
         }
 
         //管理员重置密码
@@ -256,6 +256,10 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
                 return RedirectToAction("TeacherLogin", "Home", new { msg = "" });
             }
             T_Student t_Student = db.T_Student.Find(stu_id);
+            if (t_Student == null)
+            {
+                return HttpNotFound();
+            }
             t_Student.psw = t_Student.stu_id;
             db.SaveChanges();
             Response.Write("<script>alert('重置密码成功！')</script>");
