@@ -83,13 +83,13 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
                 file = Request.Files[0];
 
                 //保存文件
-                string foldUrl = Server.MapPath("/") + "Uploads\\c_outline\\";
-                string picName = Path.GetFileName(file.FileName);
-                string fileName = foldUrl + picName;
-                file.SaveAs(fileName);
+                string folder = Server.MapPath("/") + "Uploads\\c_outline\\";
+                string outlineName = Path.GetFileName(file.FileName);
+                string filePath = folder + outlineName;
+                file.SaveAs(filePath);
                 if (ModelState.IsValid)
                 {
-                    t_Course.c_outlineaddr = picName;
+                    t_Course.c_outlineaddr = outlineName;
                     db.T_Course.Add(t_Course);
                     db.SaveChanges();
 
@@ -167,11 +167,11 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
                     System.IO.File.Delete(path);
                 }
                 //保存文件
-                string foldUrl = Server.MapPath("/") + "Uploads\\c_outline\\";
-                string picName = Path.GetFileName(file.FileName);
-                string fileName = foldUrl + picName;
-                file.SaveAs(fileName);
-                t_Course.c_outlineaddr = picName;
+                string folder = Server.MapPath("/") + "Uploads\\c_outline\\";
+                string outlineName = Path.GetFileName(file.FileName);
+                string filePath = folder + outlineName;
+                file.SaveAs(filePath);
+                t_Course.c_outlineaddr = outlineName;
                 if (ModelState.IsValid)
                 {
                     db.Entry(t_Course).State = EntityState.Modified;

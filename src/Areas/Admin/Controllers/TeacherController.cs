@@ -32,8 +32,8 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
             {
                 return RedirectToAction("AdminLogin", "Home", new { login_result = "" });
             }
-            var aa = db.T_Teacher.Where(c => (string.IsNullOrEmpty(work_id) || c.work_id.Contains(work_id)) && (string.IsNullOrEmpty(t_name) || c.t_name.Contains(t_name)));
-            return View(aa.ToList());
+            var result = db.T_Teacher.Where(c => (string.IsNullOrEmpty(work_id) || c.work_id.Contains(work_id)) && (string.IsNullOrEmpty(t_name) || c.t_name.Contains(t_name)));
+            return View(result.ToList());
         }
 
         // GET: Admin/Teacher/Details/5

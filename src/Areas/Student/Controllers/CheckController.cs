@@ -58,12 +58,12 @@ namespace xxx课程教学网站.Areas.Student.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            T_Student _student = db.T_Student.Find(Session["login_stu_id"].ToString());
-            if (_student == null)
+            T_Student student = db.T_Student.Find(Session["login_stu_id"].ToString());
+            if (student == null)
             {
                 return HttpNotFound();
             }
-            return View(_student);
+            return View(student);
         }
      
         // POST: Check/EditStudent/
@@ -97,8 +97,8 @@ namespace xxx课程教学网站.Areas.Student.Controllers
                 return RedirectToAction("StudentLogin", "Home", new { login_result = "" });
 
             }
-            var aa = db.T_Course.FirstOrDefault();
-            return View(aa);
+            var course = db.T_Course.FirstOrDefault();
+            return View(course);
         }
         //student下载课程资料
         public ActionResult DownFile(String file_name)
@@ -113,8 +113,8 @@ namespace xxx课程教学网站.Areas.Student.Controllers
             }
             //从哪里来，到哪里去    文件的完整路径和名字
 
-            String dir = Server.MapPath("~/Uploads/course_resource/" + Path.GetFileName(Session["file_type"].ToString()) + "/" + Path.GetFileName(file_name));
-            return File(dir, "text/plain", file_name);
+            String filePath = Server.MapPath("~/Uploads/course_resource/" + Path.GetFileName(Session["file_type"].ToString()) + "/" + Path.GetFileName(file_name));
+            return File(filePath, "text/plain", file_name);
         }
 
         //课程大纲

@@ -223,18 +223,18 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
 
             foreach (System.Data.DataTable dt in ds.Tables)
             {
-                foreach (System.Data.DataRow dw in dt.Rows)
+                foreach (System.Data.DataRow dr in dt.Rows)
                 {
                     db.T_Student.Add(new T_Student()
                     {
-                        stu_id = dw[0].ToString().Replace('‘', ' ').Trim(),
-                        stu_name = dw[1].ToString(),
-                        psw = dw[0].ToString().ToString().Replace('‘', ' ').Trim()
+                        stu_id = dr[0].ToString().Replace('‘', ' ').Trim(),
+                        stu_name = dr[1].ToString(),
+                        psw = dr[0].ToString().ToString().Replace('‘', ' ').Trim()
                     }        
                         );
 
-                    s.Add(dw[0].ToString());
-                    s.Add(dw[1].ToString());
+                    s.Add(dr[0].ToString());
+                    s.Add(dr[1].ToString());
 
                 }
 
