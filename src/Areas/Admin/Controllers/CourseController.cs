@@ -80,8 +80,6 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
 
             else
             {
-                file = Request.Files[0];
-
                 //保存文件
                 string folder = Server.MapPath("/") + "Uploads\\c_outline\\";
                 string outlineName = Path.GetFileName(file.FileName);
@@ -160,7 +158,6 @@ namespace xxx课程教学网站.Areas.Admin.Controllers
 
             else
             {
-                file = Request.Files[0];
                 string path = Server.MapPath("~/Uploads/c_outline/") + Path.GetFileName(oldFile);
                 if (System.IO.File.Exists(path))
                 {

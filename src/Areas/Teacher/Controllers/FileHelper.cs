@@ -19,9 +19,6 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
             {
                 return "文件字节为0";
             }
-            //获取上传的文件
-            file = Request.Files[0];
-
             //指定文件存储的目录
             string dir = Server.MapPath("/") + classify_addr;
             //获取上传的文件名

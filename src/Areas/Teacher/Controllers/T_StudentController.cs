@@ -210,16 +210,11 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
             string strCon = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + path + ";Extended Properties=\"Excel 12.0;HDR=yes;IMEX=1;\"";
             System.Data.OleDb.OleDbConnection objConn = new System.Data.OleDb.OleDbConnection(strCon);
             objConn.Open();
-            string strCom = "";
-            System.Data.OleDb.OleDbDataAdapter ada = null;
-            System.Data.DataSet ds = null;
-            strCom = "select * from [sheet1$]";
-            ada = new System.Data.OleDb.OleDbDataAdapter(strCom, strCon);
-            ds = new System.Data.DataSet();
+            string strCom = "select * from [sheet1$]";
+            System.Data.OleDb.OleDbDataAdapter ada = new System.Data.OleDb.OleDbDataAdapter(strCom, strCon);
+            System.Data.DataSet ds = new System.Data.DataSet();
             ada.Fill(ds, "table1");
             objConn.Dispose();
-
-            List<string> s = new List<string>();
 
             foreach (System.Data.DataTable dt in ds.Tables)
             {
@@ -229,12 +224,9 @@ namespace xxx课程教学网站.Areas.Teacher.Controllers
                     {
                         stu_id = dr[0].ToString().Replace('‘', ' ').Trim(),
                         stu_name = dr[1].ToString(),
-                        psw = dr[0].ToString().ToString().Replace('‘', ' ').Trim()
+                        psw = dr[0].ToString().Replace('‘', ' ').Trim()
                     }        
                         );
-
-                    s.Add(dr[0].ToString());
-                    s.Add(dr[1].ToString());
 
                 }
 
